@@ -6,7 +6,7 @@ public enum FieldHideMethod
     /// <summary>
     /// Field will never be shown in the Unity editor inspector.
     /// </summary>
-    Disabled,
+    Invisible,
 
     /// <summary>
     /// Field will simply draw as an (unobtrusive) area of blank space, but property bindings will still be created.

@@ -6,10 +6,10 @@ namespace Lornelia
     public enum EUnityCallback
     {
         /// <summary>
-        /// UPDATE is the default value for an unset field.
+        /// Update is the default value for an unset field.
         /// </summary>
-        UPDATE,
-        LATE_UPDATE,
-        FIXED_UPDATE
+        Update,
+        LateUpdate,
+        FixedUpdate
     }
 }

@@ -82,23 +82,23 @@ namespace Lornelia.Execution
         #endregion Func
         private void Update()
         {
-            if (callbacks.ContainsKey(EUnityCallback.UPDATE))
+            if (callbacks.ContainsKey(EUnityCallback.Update))
             {
-                CallList(callbacks[EUnityCallback.UPDATE]);
+                CallList(callbacks[EUnityCallback.Update]);
             }
         }
         private void LateUpdate()
         {
-            if (callbacks.ContainsKey(EUnityCallback.LATE_UPDATE))
+            if (callbacks.ContainsKey(EUnityCallback.LateUpdate))
             {
-                CallList(callbacks[EUnityCallback.LATE_UPDATE]);
+                CallList(callbacks[EUnityCallback.LateUpdate]);
             }
         }
         private void FixedUpdate()
         {
-            if (callbacks.ContainsKey(EUnityCallback.FIXED_UPDATE))
+            if (callbacks.ContainsKey(EUnityCallback.FixedUpdate))
             {
-                CallList(callbacks[EUnityCallback.FIXED_UPDATE]);
+                CallList(callbacks[EUnityCallback.FixedUpdate]);
             }
         }
         private void CallList(CallbackCollection callbackCollection)
