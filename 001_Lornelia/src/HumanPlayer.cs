@@ -28,11 +28,13 @@ public class HumanPlayer : MonoBehaviour
         body = GetComponent<Rigidbody>();
 
         UnityPostCallback.Add(EUnityCallback.FixedUpdate, OnUpdate);
+        UnityPostCallback.Add(EUnityCallback.Update, OnTurnUpdate);
     }
 
     private void OnDestroy()
     {
         UnityPostCallback.Remove(EUnityCallback.FixedUpdate, OnUpdate);
+        UnityPostCallback.Remove(EUnityCallback.Update, OnTurnUpdate);
     }
 
     private bool OnUpdate()
@@ -59,6 +61,15 @@ public class HumanPlayer : MonoBehaviour
             body.MovePosition(transform.position + movement.normalized * (moveSpeed * Time.deltaTime));
         }
 
+        return true;
+    }
+
+    /// <summary>
+    /// Snap turns read IsPressed, which holds only in the Update phase of the press frame, so they
+    /// run on Update rather than in the fixed step.
+    /// </summary>
+    private bool OnTurnUpdate()
+    {
         if (rotateLeftAction.IsPressed)
         {
             // Turning round the head's floor point keeps the player's view in place rather than

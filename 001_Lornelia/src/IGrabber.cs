@@ -1,0 +1,6 @@
+/// <summary>
+/// Something that holds grabbables.
+/// </summary>
+public interface IGrabber
+{
+}

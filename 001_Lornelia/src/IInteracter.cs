@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that uses interactables.
+/// </summary>
+public interface IInteracter
+{
+    InteractSource InteractSource { get; }
+}

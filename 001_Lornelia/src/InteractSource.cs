@@ -1,0 +1,5 @@
+public enum InteractSource
+{
+    Human,
+    Cat,
+}

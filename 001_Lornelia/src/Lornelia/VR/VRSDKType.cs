@@ -1,0 +1,12 @@
+namespace Lornelia.VR
+{
+    /// <summary>
+    /// The loaded XR runtime.
+    /// </summary>
+    public enum VRSDKType
+    {
+        None,
+        Oculus,
+        OpenVR
+    }
+}

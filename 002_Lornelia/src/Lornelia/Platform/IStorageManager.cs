@@ -1,0 +1,11 @@
+using System;
+
+namespace Lornelia.Platform
+{
+    /// <summary>
+    /// Platform service for file storage.
+    /// </summary>
+    public interface IStorageManager : IDisposable
+    {
+    }
+}

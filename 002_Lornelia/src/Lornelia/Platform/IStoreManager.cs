@@ -1,0 +1,11 @@
+using System;
+
+namespace Lornelia.Platform
+{
+    /// <summary>
+    /// Platform service for store purchases.
+    /// </summary>
+    public interface IStoreManager : IDisposable
+    {
+    }
+}
