@@ -45,7 +45,7 @@ public class Candle : MonoBehaviour, IInteractable, IGrabbable
 
     public bool CanInteract(IInteracter interacter)
     {
-        return interacter.InteractSource == InteractSource.Human;
+        return interacter.InteractSource == InteractSource.Human || interacter.InteractSource == InteractSource.Cat;
     }
 
     public bool CanGrab => true;
