@@ -200,8 +200,11 @@ public class BaseLibraryTests : Scene, IDisposable
                 axisYComparisonMethod = AxisComparision.AbsLessThan, axisYComparisonValue = 0.5f,
             });
         OVRInput.SetAxis1D(Grip, L, 0.8f);
+        OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0.9f));
+        F();
+        Assert.False(Btn2.IsDown);
         OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0));
-        F(3);
+        F(2);
         Assert.True(Btn.IsDown && Btn2.IsDown);
         OVRInput.SetAxis1D(Grip, L, 0.2f);
         OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0.9f));
