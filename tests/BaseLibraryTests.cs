@@ -7,26 +7,26 @@ using Lornelia.VR;
 using UnityEngine;
 using UnityEngine.XR;
 using Xunit;
-using M = Lornelia.Input.OculusInputConfig.Mapping;
-using B = OVRInput.Button;
+using Mapping = Lornelia.Input.OculusInputConfig.Mapping;
+using Button = OVRInput.Button;
 
 public class BaseLibraryTests : Scene, IDisposable
 {
-    const EUnityCallback U = EUnityCallback.Update;
-    const OVRInput.Controller L = OVRInput.Controller.LTouch;
+    const EUnityCallback Phase = EUnityCallback.Update;
+    const OVRInput.Controller Left = OVRInput.Controller.LTouch;
     const OVRInput.Axis1D Trigger = OVRInput.Axis1D.PrimaryIndexTrigger, Grip = OVRInput.Axis1D.PrimaryHandTrigger;
     const OVRInput.Axis2D Stick = OVRInput.Axis2D.PrimaryThumbstick;
     static readonly List<string> order = new List<string>();
-    static ButtonInputAction Btn, Btn2;
-    static Axis1DInputAction Ax1;
-    static Axis2DInputAction Ax2;
+    static ButtonInputAction TestButton, SecondButton;
+    static Axis1DInputAction TestAxis1D;
+    static Axis2DInputAction TestAxis2D;
 
     static BaseLibraryTests() => EngineLoop.Load(() =>
     {
-        Btn = Asset<ButtonInputAction>("TestButton");
-        Btn2 = Asset<ButtonInputAction>("TestButton2");
-        Ax1 = Asset<Axis1DInputAction>("TestAxis1D");
-        Ax2 = Asset<Axis2DInputAction>("TestAxis2D");
+        TestButton = Asset<ButtonInputAction>("TestButton");
+        SecondButton = Asset<ButtonInputAction>("TestButton2");
+        TestAxis1D = Asset<Axis1DInputAction>("TestAxis1D");
+        TestAxis2D = Asset<Axis2DInputAction>("TestAxis2D");
     });
 
     static T Asset<T>(string name) where T : ScriptableObject
@@ -45,7 +45,7 @@ public class BaseLibraryTests : Scene, IDisposable
     class SysA : Sys { }
     [Dependencies(typeof(SysA))] class SysB : Sys { }
 
-    static void F(int n = 1) { while (n-- > 0) EngineLoop.Frame(); }
+    static void Frames(int n = 1) { while (n-- > 0) EngineLoop.Frame(); }
 
     static string Log(Action a)
     {
@@ -56,7 +56,7 @@ public class BaseLibraryTests : Scene, IDisposable
         return w.ToString();
     }
 
-    static void Map(params M[] m)
+    static void Map(params Mapping[] m)
     {
         var config = ScriptableObject.CreateInstance<OculusInputConfig>();
         config.mapping = m;
@@ -65,13 +65,13 @@ public class BaseLibraryTests : Scene, IDisposable
         Game.GetSystem<InputGameSystem>().AddInputController(c);
     }
 
-    static void Press(B b, bool on) => OVRInput.SetButton(b, L, on);
+    static void Press(Button b, bool on) => OVRInput.SetButton(b, Left, on);
 
     public void Dispose()
     {
-        OVRInput.SetAxis1D(Trigger, L, 0);
-        OVRInput.SetAxis1D(Grip, L, 0);
-        OVRInput.SetAxis2D(Stick, L, Vector2.zero);
+        OVRInput.SetAxis1D(Trigger, Left, 0);
+        OVRInput.SetAxis1D(Grip, Left, 0);
+        OVRInput.SetAxis2D(Stick, Left, Vector2.zero);
         XRDevice.model = "Oculus Rift S";
         XRSettings.enabled = true;
         XRSettings.LoadDeviceByName("Oculus");
@@ -82,9 +82,9 @@ public class BaseLibraryTests : Scene, IDisposable
     {
         int n = 0;
         Func<bool> f = () => ++n > 0;
-        UnityPostCallback.Add(U, f);
-        string log = Log(() => { UnityPostCallback.Add(U, f); F(); });
-        UnityPostCallback.Remove(U, f);
+        UnityPostCallback.Add(Phase, f);
+        string log = Log(() => { UnityPostCallback.Add(Phase, f); Frames(); });
+        UnityPostCallback.Remove(Phase, f);
         Assert.Contains("already added", log);
         Assert.Equal(1, n);
     }
@@ -94,10 +94,10 @@ public class BaseLibraryTests : Scene, IDisposable
     {
         int once = 0, bad = 0;
         Func<bool> f = () => ++once < 0, g = () => throw new Exception("t" + ++bad);
-        UnityPostCallback.Add(U, f);
-        UnityPostCallback.Add(U, g);
-        string log = Log(() => F(2));
-        UnityPostCallback.Remove(U, g);
+        UnityPostCallback.Add(Phase, f);
+        UnityPostCallback.Add(Phase, g);
+        string log = Log(() => Frames(2));
+        UnityPostCallback.Remove(Phase, g);
         Assert.Equal(1, once);
         Assert.Equal(2, bad);
         Assert.Contains("Exception in Update call", log);
@@ -108,15 +108,15 @@ public class BaseLibraryTests : Scene, IDisposable
     {
         int n = 0;
         Func<bool> a = null, b = null;
-        a = () => { n++; UnityPostCallback.Remove(U, b); return true; };
-        b = () => { n++; UnityPostCallback.Remove(U, a); return true; };
-        UnityPostCallback.Add(U, a);
-        UnityPostCallback.Add(U, b);
-        F();
+        a = () => { n++; UnityPostCallback.Remove(Phase, b); return true; };
+        b = () => { n++; UnityPostCallback.Remove(Phase, a); return true; };
+        UnityPostCallback.Add(Phase, a);
+        UnityPostCallback.Add(Phase, b);
+        Frames();
         Assert.Equal(1, n);
-        F();
-        UnityPostCallback.Remove(U, a);
-        UnityPostCallback.Remove(U, b);
+        Frames();
+        UnityPostCallback.Remove(Phase, a);
+        UnityPostCallback.Remove(Phase, b);
         Assert.Equal(2, n);
     }
 
@@ -128,23 +128,23 @@ public class BaseLibraryTests : Scene, IDisposable
         go.AddComponent<SysB>();
         go.AddComponent<SysA>();
         go.AddComponent<Game>();
-        F();
+        Frames();
         Assert.Equal(new[] { "+SysA", "+SysB" }, order);
         UnityEngine.Object.Destroy(go);
-        F();
+        Frames();
         Assert.Equal(new[] { "+SysA", "+SysB", "-SysB", "-SysA" }, order);
     }
 
     [Fact]
     public void DestroyingGameDisposesSystemsAndReleasesHeldInput()
     {
-        OVRInput.SetButton(B.PrimaryHandTrigger, L, true);
-        F();
+        OVRInput.SetButton(Button.PrimaryHandTrigger, Left, true);
+        Frames();
         Assert.True(ButtonInputAction.Get("LeftGrab").IsDown);
         UnityEngine.Object.Destroy(Find("Game"));
-        F();
-        OVRInput.SetButton(B.PrimaryHandTrigger, L, false);
-        F();
+        Frames();
+        OVRInput.SetButton(Button.PrimaryHandTrigger, Left, false);
+        Frames();
         Assert.False(ButtonInputAction.Get("LeftGrab").IsDown);
         Assert.Null(Game.GetSystem<InputGameSystem>());
     }
@@ -152,76 +152,76 @@ public class BaseLibraryTests : Scene, IDisposable
     [Fact]
     public void OverlappingPressesNeedAsManyReleasesAndPressLastsOneFrame()
     {
-        Map(new M { button = B.One, buttonInputAction = Btn }, new M { button = B.Two, buttonInputAction = Btn });
-        Press(B.One, true);
-        F();
-        Assert.True(Btn.IsPressed && Btn.IsDown);
-        Press(B.Two, true);
-        F();
-        Assert.False(Btn.IsPressed);
-        Press(B.One, false);
-        F();
-        Assert.True(Btn.IsDown);
-        Press(B.Two, false);
-        F();
-        Assert.True(Btn.IsReleased && !Btn.IsDown);
+        Map(new Mapping { button = Button.One, buttonInputAction = TestButton }, new Mapping { button = Button.Two, buttonInputAction = TestButton });
+        Press(Button.One, true);
+        Frames();
+        Assert.True(TestButton.IsPressed && TestButton.IsDown);
+        Press(Button.Two, true);
+        Frames();
+        Assert.False(TestButton.IsPressed);
+        Press(Button.One, false);
+        Frames();
+        Assert.True(TestButton.IsDown);
+        Press(Button.Two, false);
+        Frames();
+        Assert.True(TestButton.IsReleased && !TestButton.IsDown);
     }
 
     [Fact]
     public void AxesClampToTheirRange()
     {
-        Map(new M { mappingType = MappingType.Axis1D, axis1D = Trigger, axis1DInputAction = Ax1 },
-            new M { mappingType = MappingType.Axis2D, axis2D = Stick, axis2DInputAction = Ax2 });
-        OVRInput.SetAxis1D(Trigger, L, 1.5f);
-        OVRInput.SetAxis2D(Stick, L, new Vector2(2, -3));
-        F();
-        Assert.Equal(1f, Ax1.Value);
-        Assert.Equal((1f, -1f), (Ax2.X, Ax2.Y));
-        OVRInput.SetAxis1D(Trigger, L, -0.5f);
-        F();
-        Assert.Equal(0f, Ax1.Value);
+        Map(new Mapping { mappingType = MappingType.Axis1D, axis1D = Trigger, axis1DInputAction = TestAxis1D },
+            new Mapping { mappingType = MappingType.Axis2D, axis2D = Stick, axis2DInputAction = TestAxis2D });
+        OVRInput.SetAxis1D(Trigger, Left, 1.5f);
+        OVRInput.SetAxis2D(Stick, Left, new Vector2(2, -3));
+        Frames();
+        Assert.Equal(1f, TestAxis1D.Value);
+        Assert.Equal((1f, -1f), (TestAxis2D.X, TestAxis2D.Y));
+        OVRInput.SetAxis1D(Trigger, Left, -0.5f);
+        Frames();
+        Assert.Equal(0f, TestAxis1D.Value);
     }
 
     [Fact]
     public void GetFindsActionByNameAndType()
     {
-        Assert.Same(Ax1, InputAction.Get<Axis1DInputAction>("TestAxis1D"));
+        Assert.Same(TestAxis1D, InputAction.Get<Axis1DInputAction>("TestAxis1D"));
         Assert.Null(InputAction.Get<ButtonInputAction>("TestAxis1D"));
     }
 
     [Fact]
     public void AxisToButtonPressesAndReleasesOnEdgesOnly()
     {
-        Map(new M { mappingType = MappingType.Axis1DToButton, axis1D = Grip, axisComparisonMethod = AxisComparision.GreaterThan, axisComparisonValue = 0.5f, buttonInputAction = Btn },
-            new M
+        Map(new Mapping { mappingType = MappingType.Axis1DToButton, axis1D = Grip, axisComparisonMethod = AxisComparision.GreaterThan, axisComparisonValue = 0.5f, buttonInputAction = TestButton },
+            new Mapping
             {
-                mappingType = MappingType.Axis2DToButton, axis2D = Stick, buttonInputAction = Btn2,
+                mappingType = MappingType.Axis2DToButton, axis2D = Stick, buttonInputAction = SecondButton,
                 axisXComparisonMethod = AxisComparision.GreaterThan, axisXComparisonValue = 0.5f,
                 axisYComparisonMethod = AxisComparision.AbsLessThan, axisYComparisonValue = 0.5f,
             });
-        OVRInput.SetAxis1D(Grip, L, 0.8f);
-        OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0.9f));
-        F();
-        Assert.False(Btn2.IsDown);
-        OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0));
-        F(2);
-        Assert.True(Btn.IsDown && Btn2.IsDown);
-        OVRInput.SetAxis1D(Grip, L, 0.2f);
-        OVRInput.SetAxis2D(Stick, L, new Vector2(0.8f, 0.9f));
-        F();
-        Assert.False(Btn.IsDown || Btn2.IsDown);
+        OVRInput.SetAxis1D(Grip, Left, 0.8f);
+        OVRInput.SetAxis2D(Stick, Left, new Vector2(0.8f, 0.9f));
+        Frames();
+        Assert.False(SecondButton.IsDown);
+        OVRInput.SetAxis2D(Stick, Left, new Vector2(0.8f, 0));
+        Frames(2);
+        Assert.True(TestButton.IsDown && SecondButton.IsDown);
+        OVRInput.SetAxis1D(Grip, Left, 0.2f);
+        OVRInput.SetAxis2D(Stick, Left, new Vector2(0.8f, 0.9f));
+        Frames();
+        Assert.False(TestButton.IsDown || SecondButton.IsDown);
     }
 
     [Fact]
     public void ButtonToAxisWritesPressValueThenZero()
     {
-        Map(new M { mappingType = MappingType.ButtonToAxis1D, button = B.Three, axisValueOnPress = 0.6f, axis1DInputAction = Ax1 });
-        Press(B.Three, true);
-        F();
-        Assert.Equal(0.6f, Ax1.Value);
-        Press(B.Three, false);
-        F();
-        Assert.Equal(0f, Ax1.Value);
+        Map(new Mapping { mappingType = MappingType.ButtonToAxis1D, button = Button.Three, axisValueOnPress = 0.6f, axis1DInputAction = TestAxis1D });
+        Press(Button.Three, true);
+        Frames();
+        Assert.Equal(0.6f, TestAxis1D.Value);
+        Press(Button.Three, false);
+        Frames();
+        Assert.Equal(0f, TestAxis1D.Value);
     }
 
     [Fact]
@@ -232,7 +232,7 @@ public class BaseLibraryTests : Scene, IDisposable
             XRDevice.model = model;
             var sdk = new VRSDK();
             sdk.Load("OpenVR");
-            F(2);
+            Frames(2);
             Assert.True(sdk.IsLoaded);
             Assert.Equal((VRSDKType.OpenVR, type), (sdk.Type, sdk.ModelType));
         }

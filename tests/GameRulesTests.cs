@@ -2,12 +2,12 @@ using Xunit;
 
 public class GameRulesTests : Scene
 {
-    class By : IInteracter
+    class TestInteracter : IInteracter
     {
         public InteractSource InteractSource { get; set; }
     }
 
-    static readonly By Human = new By(), Cat = new By { InteractSource = InteractSource.Cat };
+    static readonly TestInteracter Human = new TestInteracter(), Cat = new TestInteracter { InteractSource = InteractSource.Cat };
 
     [Fact]
     public void CatPutsCandleOutWhileHumanTogglesIt()
