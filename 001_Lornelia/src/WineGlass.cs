@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class WineGlass : MonoBehaviour, IInteractable
 {
-    [SerializeField] private bool startsActive;
     [SerializeField] private GameObject wine;
 
     private bool active;
@@ -17,11 +16,6 @@ public class WineGlass : MonoBehaviour, IInteractable
             active = value;
             wine.SetActive(active);
         }
-    }
-
-    void Start()
-    {
-        Active = startsActive;
     }
 
     public bool CanInteract(IInteracter interacter) => true;
