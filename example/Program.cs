@@ -109,7 +109,6 @@ public static class Program
             switch (House.SteamVRActions[control])
             {
                 case SteamVR_Action_Boolean button: button.SetState(source, down); break;
-                case SteamVR_Action_Single axis: axis.SetAxis(source, F(values[0])); break;
                 case SteamVR_Action_Vector2 stick: stick.SetAxis(source, new Vector2(F(values[0]), F(values[1]))); break;
             }
             return;

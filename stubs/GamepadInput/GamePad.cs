@@ -11,24 +11,18 @@ namespace GamepadInput
         public enum Index { Any, One, Two, Three, Four }
         public enum Axis { LeftStick, RightStick, Dpad }
 
-        static readonly Dictionary<(Index, Button), (bool on, int frame)> buttons = new Dictionary<(Index, Button), (bool, int)>();
+        static readonly Dictionary<(Index, Button), bool> buttons = new Dictionary<(Index, Button), bool>();
         static readonly Dictionary<(Index, Axis), Vector2> axes = new Dictionary<(Index, Axis), Vector2>();
 
         static bool Is(Index asked, Index pad) => asked == Index.Any || asked == pad;
 
-        static IEnumerable<(bool on, int frame)> Of(Button button, Index index) =>
-            buttons.Where(kv => kv.Key.Item2 == button && Is(index, kv.Key.Item1)).Select(kv => kv.Value);
-
-        public static bool GetButton(Button button, Index index) => Of(button, index).Any(s => s.on);
-        public static bool GetButtonDown(Button button, Index index) => Of(button, index).Any(s => s.on && s.frame == Time.frameCount);
+        public static bool GetButton(Button button, Index index) =>
+            buttons.Any(kv => kv.Value && kv.Key.Item2 == button && Is(index, kv.Key.Item1));
 
         public static Vector2 GetAxis(Axis axis, Index index) =>
             axes.Where(kv => kv.Key.Item2 == axis && Is(index, kv.Key.Item1)).Select(kv => kv.Value).OrderByDescending(v => v.magnitude).FirstOrDefault();
 
-        public static void SetButton(Index index, Button button, bool on)
-        {
-            if (buttons.GetValueOrDefault((index, button)).on != on) buttons[(index, button)] = (on, Time.frameCount + 1);
-        }
+        public static void SetButton(Index index, Button button, bool on) => buttons[(index, button)] = on;
 
         public static void SetAxis(Index index, Axis axis, Vector2 value) => axes[(index, axis)] = value;
     }

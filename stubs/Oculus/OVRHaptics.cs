@@ -1,6 +1,4 @@
 // Stand-in for the Oculus Integration's OVRHaptics (engine plug-in, not available here): each channel keeps the last clip sent.
-using UnityEngine;
-
 public static class OVRHaptics
 {
     public static readonly OVRHapticsChannel[] Channels = { new OVRHapticsChannel(), new OVRHapticsChannel() };
@@ -8,13 +6,8 @@ public static class OVRHaptics
     public class OVRHapticsChannel
     {
         public OVRHapticsClip LastClip { get; private set; }
-        public int LastFrame { get; private set; }
 
-        public void Preempt(OVRHapticsClip clip)
-        {
-            LastClip = clip;
-            LastFrame = Time.frameCount;
-        }
+        public void Preempt(OVRHapticsClip clip) => LastClip = clip;
     }
 }
 

@@ -6,33 +6,29 @@ using UnityEngine;
 
 public static class OVRInput
 {
-    public enum Button { None, One, Two, Three, Four, PrimaryIndexTrigger, PrimaryHandTrigger, PrimaryThumbstick, Start, Any }
-    public enum Touch { None, One, Two, PrimaryIndexTrigger, PrimaryThumbstick, Any }
-    public enum Axis1D { None, PrimaryIndexTrigger, PrimaryHandTrigger, Any }
-    public enum Axis2D { None, PrimaryThumbstick, Any }
-    [Flags] public enum Controller { None = 0, LTouch = 1, RTouch = 2, Touch = 3, Active = 4 }
+    public enum Button { None, One, Two, Three, Four, PrimaryIndexTrigger, PrimaryHandTrigger, PrimaryThumbstick, Start }
+    public enum Touch { None, One, Two, PrimaryIndexTrigger, PrimaryThumbstick }
+    public enum Axis1D { None, PrimaryIndexTrigger, PrimaryHandTrigger }
+    public enum Axis2D { None, PrimaryThumbstick }
+    [Flags] public enum Controller { None = 0, LTouch = 1, RTouch = 2, Touch = 3 }
 
     static readonly Dictionary<(Enum, Controller), (bool on, int frame)> pressed = new Dictionary<(Enum, Controller), (bool, int)>();
     static readonly Dictionary<(Enum, Controller), float> axes1D = new Dictionary<(Enum, Controller), float>();
     static readonly Dictionary<(Enum, Controller), Vector2> axes2D = new Dictionary<(Enum, Controller), Vector2>();
     static readonly HashSet<Controller> connected = new HashSet<Controller>(), tracked = new HashSet<Controller>();
 
-    // Active stands for whichever controller is in use, so it matches both.
-    static bool In(Controller single, Controller mask) => (mask & (single | Controller.Active)) != 0;
+    static bool In(Controller single, Controller mask) => (mask & single) != 0;
 
     static IEnumerable<T> Of<T>(Dictionary<(Enum, Controller), T> states, Enum control, Controller mask) =>
-        states.Where(kv => (kv.Key.Item1.Equals(control) || kv.Key.Item1.GetType() == control.GetType() && control.ToString() == "Any")
-            && In(kv.Key.Item2, mask)).Select(kv => kv.Value);
+        states.Where(kv => kv.Key.Item1.Equals(control) && In(kv.Key.Item2, mask)).Select(kv => kv.Value);
 
-    static bool Pressed(Enum control, Controller mask, bool on, bool edge) =>
-        Of(pressed, control, mask).Any(s => s.on == on && (!edge || s.frame == Time.frameCount));
+    static bool Pressed(Enum control, Controller mask, bool on) =>
+        Of(pressed, control, mask).Any(s => s.on == on && s.frame == Time.frameCount);
 
-    public static bool Get(Button button, Controller mask) => Pressed(button, mask, true, false);
-    public static bool GetDown(Button button, Controller mask) => Pressed(button, mask, true, true);
-    public static bool GetUp(Button button, Controller mask) => Pressed(button, mask, false, true);
-    public static bool Get(Touch touch, Controller mask) => Pressed(touch, mask, true, false);
-    public static bool GetDown(Touch touch, Controller mask) => Pressed(touch, mask, true, true);
-    public static bool GetUp(Touch touch, Controller mask) => Pressed(touch, mask, false, true);
+    public static bool GetDown(Button button, Controller mask) => Pressed(button, mask, true);
+    public static bool GetUp(Button button, Controller mask) => Pressed(button, mask, false);
+    public static bool GetDown(Touch touch, Controller mask) => Pressed(touch, mask, true);
+    public static bool GetUp(Touch touch, Controller mask) => Pressed(touch, mask, false);
     public static float Get(Axis1D axis, Controller mask) => Of(axes1D, axis, mask).OrderByDescending(MathF.Abs).FirstOrDefault();
     public static Vector2 Get(Axis2D axis, Controller mask) => Of(axes2D, axis, mask).OrderByDescending(v => v.magnitude).FirstOrDefault();
     public static bool IsControllerConnected(Controller mask) => connected.Any(c => In(c, mask));
@@ -53,7 +49,6 @@ public static class OVRInput
     }
 
     public static void SetButton(Button button, Controller mask, bool on) => Press(button, mask, on);
-    public static void SetTouch(Touch touch, Controller mask, bool on) => Press(touch, mask, on);
     public static void SetAxis1D(Axis1D axis, Controller mask, float value) { foreach (var c in Singles(mask)) axes1D[(axis, c)] = value; }
     public static void SetAxis2D(Axis2D axis, Controller mask, Vector2 value) { foreach (var c in Singles(mask)) axes2D[(axis, c)] = value; }
     public static void SetConnected(Controller mask, bool on) => Mark(connected, mask, on);

@@ -25,7 +25,6 @@ namespace Valve.VR
     public class SteamVR_Action_Boolean : SteamVR_Action<(bool on, int frame)>
     {
         public SteamVR_Action_Boolean(string name) : base(name) { }
-        public bool GetState(SteamVR_Input_Sources source) => Of(source).Any(v => v.on);
         public bool GetStateDown(SteamVR_Input_Sources source) => Of(source).Any(v => v.on && v.frame == Time.frameCount);
         public bool GetStateUp(SteamVR_Input_Sources source) => Of(source).Any(v => !v.on && v.frame == Time.frameCount);
 
@@ -39,7 +38,6 @@ namespace Valve.VR
     {
         public SteamVR_Action_Single(string name) : base(name) { }
         public float GetAxis(SteamVR_Input_Sources source) => Of(source).OrderByDescending(MathF.Abs).FirstOrDefault();
-        public void SetAxis(SteamVR_Input_Sources source, float value) => values[source] = value;
     }
 
     public class SteamVR_Action_Vector2 : SteamVR_Action<Vector2>

@@ -170,7 +170,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => routine.stopped = true;
     }
 
     public class ScriptableObject : Object
@@ -189,7 +188,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal float resumeTime;
         internal int steppedFrame;
-        internal bool stopped;
     }
 
     public class WaitForSeconds
@@ -207,8 +205,6 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 position
         {
