@@ -54,36 +54,36 @@ public static class Program
 
     public static void Run(string line)
     {
-        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        switch (w.FirstOrDefault())
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (words.FirstOrDefault())
         {
             case null:
             case "#":
                 break;
             case "frames":
-                for (int i = int.Parse(w[1]); i > 0; i--)
+                for (int i = int.Parse(words[1]); i > 0; i--)
                 {
                     EngineLoop.Frame();
                 }
                 break;
             case "key":
-                Input.PressKey(Enum.Parse<KeyCode>(w[1], true));
+                Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
                 EngineLoop.Frame();
                 break;
             case "pad":
-                GamePad.SetButton((GamePad.Index)int.Parse(w[1]), Enum.Parse<GamePad.Button>(w[2], true), w[3] == "down");
+                GamePad.SetButton((GamePad.Index)int.Parse(words[1]), Enum.Parse<GamePad.Button>(words[2], true), words[3] == "down");
                 break;
             case "stick":
-                GamePad.SetAxis((GamePad.Index)int.Parse(w[1]), GamePad.Axis.LeftStick, new Vector2(F(w[2]), F(w[3])));
+                GamePad.SetAxis((GamePad.Index)int.Parse(words[1]), GamePad.Axis.LeftStick, new Vector2(Number(words[2]), Number(words[3])));
                 break;
             case "vr":
-                Controller(w[1] == "left", w[2], w.Skip(3).ToArray());
+                Controller(words[1] == "left", words[2], words.Skip(3).ToArray());
                 break;
             case "put":
-                Put(w);
+                Put(words);
                 break;
             case "headset":
-                XRDevice.userPresence = w[1] == "on" ? UserPresenceState.Present : UserPresenceState.NotPresent;
+                XRDevice.userPresence = words[1] == "on" ? UserPresenceState.Present : UserPresenceState.NotPresent;
                 break;
             case "show":
                 Show();
@@ -94,7 +94,7 @@ public static class Program
         }
     }
 
-    private static float F(string value) => float.Parse(value, CultureInfo.InvariantCulture);
+    private static float Number(string value) => float.Parse(value, CultureInfo.InvariantCulture);
 
     /// <summary>
     /// A control of the loaded SDK: an OVRInput button (down|up), 1D axis (one value) or 2D axis
@@ -109,14 +109,14 @@ public static class Program
             switch (House.SteamVRActions[control])
             {
                 case SteamVR_Action_Boolean button: button.SetState(source, down); break;
-                case SteamVR_Action_Vector2 stick: stick.SetAxis(source, new Vector2(F(values[0]), F(values[1]))); break;
+                case SteamVR_Action_Vector2 stick: stick.SetAxis(source, new Vector2(Number(values[0]), Number(values[1]))); break;
             }
             return;
         }
         var controller = left ? OVRInput.Controller.LTouch : OVRInput.Controller.RTouch;
         if (values.Length == 2)
         {
-            OVRInput.SetAxis2D(Enum.Parse<OVRInput.Axis2D>(control), controller, new Vector2(F(values[0]), F(values[1])));
+            OVRInput.SetAxis2D(Enum.Parse<OVRInput.Axis2D>(control), controller, new Vector2(Number(values[0]), Number(values[1])));
         }
         else if (down || values[0] == "up")
         {
@@ -124,17 +124,17 @@ public static class Program
         }
         else
         {
-            OVRInput.SetAxis1D(Enum.Parse<OVRInput.Axis1D>(control), controller, F(values[0]));
+            OVRInput.SetAxis1D(Enum.Parse<OVRInput.Axis1D>(control), controller, Number(values[0]));
         }
     }
 
     /// <summary>The tracked head and hands (head, left, right) move in tracking space; any other object in the world.</summary>
-    private static void Put(string[] w)
+    private static void Put(string[] words)
     {
         VRRig rig = Game.GetSystem<VRRigGameSystem>().ActiveVRRig;
-        Transform tracked = w[1] == "head" ? rig.Head : w[1] == "left" ? rig.LeftHand : w[1] == "right" ? rig.RightHand : null;
-        Transform target = tracked ?? Resources.FindObjectsOfTypeAll<GameObject>().First(g => g.name == w[1]).transform;
-        var position = new Vector3(F(w[2]), F(w[3]), F(w[4]));
+        Transform tracked = words[1] == "head" ? rig.Head : words[1] == "left" ? rig.LeftHand : words[1] == "right" ? rig.RightHand : null;
+        Transform target = tracked ?? Resources.FindObjectsOfTypeAll<GameObject>().First(g => g.name == words[1]).transform;
+        var position = new Vector3(Number(words[2]), Number(words[3]), Number(words[4]));
         if (tracked != null)
         {
             target.localPosition = position;
@@ -143,9 +143,9 @@ public static class Program
         {
             target.position = position;
         }
-        if (w.Length > 5)
+        if (words.Length > 5)
         {
-            target.rotation = Quaternion.Euler(0, F(w[5]), 0) * (tracked?.parent.rotation ?? Quaternion.identity);
+            target.rotation = Quaternion.Euler(0, Number(words[5]), 0) * (tracked?.parent.rotation ?? Quaternion.identity);
         }
     }
 

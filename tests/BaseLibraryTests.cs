@@ -31,9 +31,9 @@ public class BaseLibraryTests : Scene, IDisposable
 
     static T Asset<T>(string name) where T : ScriptableObject
     {
-        T a = ScriptableObject.CreateInstance<T>();
-        a.name = name;
-        return a;
+        T asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        return asset;
     }
 
     abstract class Sys : MonoBehaviour, IGameSystem
@@ -47,13 +47,13 @@ public class BaseLibraryTests : Scene, IDisposable
 
     static void Frames(int n = 1) { while (n-- > 0) EngineLoop.Frame(); }
 
-    static string Log(Action a)
+    static string Log(Action action)
     {
-        TextWriter o = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(o); }
-        return w.ToString();
+        TextWriter console = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try { action(); } finally { Console.SetOut(console); }
+        return writer.ToString();
     }
 
     static void Map(params Mapping[] m)
@@ -81,10 +81,10 @@ public class BaseLibraryTests : Scene, IDisposable
     public void DuplicateCallbackIsRefusedAndCalledOnce()
     {
         int n = 0;
-        Func<bool> f = () => ++n > 0;
-        UnityPostCallback.Add(Phase, f);
-        string log = Log(() => { UnityPostCallback.Add(Phase, f); Frames(); });
-        UnityPostCallback.Remove(Phase, f);
+        Func<bool> callback = () => ++n > 0;
+        UnityPostCallback.Add(Phase, callback);
+        string log = Log(() => { UnityPostCallback.Add(Phase, callback); Frames(); });
+        UnityPostCallback.Remove(Phase, callback);
         Assert.Contains("already added", log);
         Assert.Equal(1, n);
     }
@@ -93,11 +93,11 @@ public class BaseLibraryTests : Scene, IDisposable
     public void FalseDropsCallbackAndThrowingOneIsLoggedAndKept()
     {
         int once = 0, bad = 0;
-        Func<bool> f = () => ++once < 0, g = () => throw new Exception("t" + ++bad);
-        UnityPostCallback.Add(Phase, f);
-        UnityPostCallback.Add(Phase, g);
+        Func<bool> callback = () => ++once < 0, throwing = () => throw new Exception("t" + ++bad);
+        UnityPostCallback.Add(Phase, callback);
+        UnityPostCallback.Add(Phase, throwing);
         string log = Log(() => Frames(2));
-        UnityPostCallback.Remove(Phase, g);
+        UnityPostCallback.Remove(Phase, throwing);
         Assert.Equal(1, once);
         Assert.Equal(2, bad);
         Assert.Contains("Exception in Update call", log);
@@ -107,16 +107,16 @@ public class BaseLibraryTests : Scene, IDisposable
     public void CallbackRemovedDuringPassIsNotCalled()
     {
         int n = 0;
-        Func<bool> a = null, b = null;
-        a = () => { n++; UnityPostCallback.Remove(Phase, b); return true; };
-        b = () => { n++; UnityPostCallback.Remove(Phase, a); return true; };
-        UnityPostCallback.Add(Phase, a);
-        UnityPostCallback.Add(Phase, b);
+        Func<bool> first = null, second = null;
+        first = () => { n++; UnityPostCallback.Remove(Phase, second); return true; };
+        second = () => { n++; UnityPostCallback.Remove(Phase, first); return true; };
+        UnityPostCallback.Add(Phase, first);
+        UnityPostCallback.Add(Phase, second);
         Frames();
         Assert.Equal(1, n);
         Frames();
-        UnityPostCallback.Remove(Phase, a);
-        UnityPostCallback.Remove(Phase, b);
+        UnityPostCallback.Remove(Phase, first);
+        UnityPostCallback.Remove(Phase, second);
         Assert.Equal(2, n);
     }
 

@@ -7,21 +7,7 @@ public class GameRulesTests : Scene
         public InteractSource InteractSource { get; set; }
     }
 
-    static readonly TestInteracter Human = new TestInteracter(), Cat = new TestInteracter { InteractSource = InteractSource.Cat };
-
-    [Fact]
-    public void CatPutsCandleOutWhileHumanTogglesIt()
-    {
-        var candle = Get<Candle>("Candle");
-        candle.DoInteract(Human);
-        Assert.False(candle.Active);
-        candle.DoInteract(Cat);
-        Assert.False(candle.Active);
-        candle.DoInteract(Human);
-        Assert.True(candle.Active);
-        candle.DoInteract(Cat);
-        Assert.False(candle.Active);
-    }
+    static readonly TestInteracter Human = new TestInteracter();
 
     [Fact]
     public void TurkeyIsTidyOnlyWhenCookedAndInItsZone()

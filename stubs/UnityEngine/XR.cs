@@ -35,9 +35,7 @@ namespace UnityEngine.XR
 
     public static class XRDevice
     {
-        private static bool present = true;
-
-        public static bool isPresent { get => present && XRSettings.enabled; set => present = value; }
+        public static bool isPresent => XRSettings.enabled;
         public static string model { get; set; } = "";
         public static float refreshRate { get; set; } = 90f;
         public static UserPresenceState userPresence { get; set; } = UserPresenceState.Unsupported;
