@@ -128,7 +128,7 @@ public static class Program
         }
     }
 
-    /// <summary>The tracked head and hands (head, left, right) move in tracking space; any other object in the world.</summary>
+    /// <summary>The tracked head and hands (head, left, right) move and turn in tracking space; any other object in the world.</summary>
     private static void Put(string[] words)
     {
         VRRig rig = Game.GetSystem<VRRigGameSystem>().ActiveVRRig;
@@ -145,7 +145,9 @@ public static class Program
         }
         if (words.Length > 5)
         {
-            target.rotation = Quaternion.Euler(0, Number(words[5]), 0) * (tracked?.parent.rotation ?? Quaternion.identity);
+            // Yaw, then the optional pitch and roll, in degrees.
+            float[] angles = words.Skip(5).Select(Number).Concat(new[] { 0f, 0f }).ToArray();
+            target.rotation = (tracked?.parent.rotation ?? Quaternion.identity) * Quaternion.Euler(angles[1], angles[0], angles[2]);
         }
     }
 
@@ -163,6 +165,7 @@ public static class Program
                     case Light l: line.Append($", light {(l.enabled ? "on" : "off")} {l.color} x{l.intensity:F1}"); break;
                     case AudioSource a: line.Append(a.isPlaying ? ", playing " + a.clip.name : ", silent"); break;
                     case ParticleSystem p: line.Append(p.emission.enabled ? ", particles on" : ", particles off"); break;
+                    case Renderer r: line.Append(r.enabled ? ", shown" : ", hidden"); break;
                     case TextMeshProUGUI text: line.Append($", text \"{text.text}\""); break;
                     case Rigidbody b when b.velocity.sqrMagnitude > 0: line.Append($", velocity {b.velocity}"); break;
                 }

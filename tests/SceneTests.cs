@@ -123,6 +123,11 @@ public class SceneTests : Scene
         Assert.Equal(0.05f, RenderSettings.ambientLight.r);
         Touch("LightSwitch");
         Assert.Equal(1.2f, Get<Light>("RoomLight").intensity);
+        Run("put right 2 1 0", "vr right PrimaryHandTrigger down", "frames 2", "put right 2 1 0 0 85", "frames 2");
+        Assert.False(Get<Light>("CandleLight").enabled);
+        Run("put right 2 1 0 0 0", "frames 2", "vr right PrimaryHandTrigger up", "frames 1");
+        Assert.Equal(0f, Vector3.Angle(Find("Candle").transform.up, Vector3.up), 1);
+        Assert.False(Get<Light>("CandleLight").enabled || Get<ParticleSystem>("CandleFlame").emission.enabled);
     }
 
     [Fact]
@@ -135,7 +140,12 @@ public class SceneTests : Scene
         Touch("Stove");
         Run("frames 60");
         Vector3 inStove = Find("StoveZone").transform.position;
-        Use("PrimaryHandTrigger", turkey.transform.position);
+        Vector3 inFridge = turkey.transform.position;
+        string held = Run($"put right {inFridge.x} {inFridge.y} {inFridge.z}", "vr right PrimaryHandTrigger down", "frames 3", "show");
+        Assert.Contains("StoveZone at (3.00, 1.00, 3.60) yaw 0, shown", held);
+        Assert.Contains("DiningTableZone at (-3.00, 0.90, 3.00) yaw 0, hidden", held);
+        Assert.Contains("KitchenCounterZone at (-3.00, 1.00, -3.00) yaw 0, hidden", held);
+        Assert.Contains("StoveZone at (3.00, 1.00, 3.60) yaw 0, hidden", Run("vr right PrimaryHandTrigger up", "frames 2", "show"));
         Run($"put right {inStove.x} {inStove.y} {inStove.z}", "vr right PrimaryHandTrigger down", "frames 2", "vr right PrimaryHandTrigger up", "frames 1");
         Run($"put Turkey {inStove.x} {inStove.y} {inStove.z}", "put right 0.3 1 0.3", "frames 2");
         Assert.True(turkey.HasBeenGrabbed && turkey.IsInZone());

@@ -4,7 +4,7 @@ using Lornelia.VR;
 using UnityEngine;
 
 /// <summary>
-/// Moves the rig in physics steps with smooth walking and snap turns.
+/// Moves the rig with smooth walking in physics steps and snap turns on Update.
 /// </summary>
 public class HumanPlayer : MonoBehaviour
 {
