@@ -4,7 +4,7 @@ public class GameRulesTests : Scene
 {
     class TestInteracter : IInteracter
     {
-        public InteractSource InteractSource { get; set; }
+        public InteractSource InteractSource => InteractSource.Human;
     }
 
     static readonly TestInteracter Human = new TestInteracter();
