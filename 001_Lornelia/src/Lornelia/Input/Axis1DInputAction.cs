@@ -67,15 +67,13 @@ namespace Lornelia.Input
 
         internal void SetValue(float value)
         {
-            var diff = value - this.value;
-            // Compares the raw input against the stored value, which is already clamped. An input
-            // beyond the range that is pushed every frame therefore raises OnChanged each time,
-            // even though Value stays the same.
+            var diff = Mathf.Clamp(value, axisRange.min, axisRange.max) - this.value;
+            // Compares the clamped input against the stored value, which is already clamped, so an
+            // input beyond the range that is pushed every frame counts as a change only once.
             if (diff < -float.Epsilon || diff > float.Epsilon)
             {
                 frameChanged = Time.frameCount;
-                // The stored value is clamped to the range, but the frame is marked changed before
-                // clamping.
+                // The stored value is clamped to the range.
                 this.value = Mathf.Clamp(value, axisRange.min, axisRange.max);
 
                 EventUtil.Raise(this, OnChanged);

@@ -81,8 +81,10 @@ namespace Lornelia.Input
 
         internal void SetValue(float x, float y)
         {
-            var diffX = x - value.x;
-            var diffY = y - value.y;
+            // Each axis is compared after clamping, so input held beyond the range counts as a
+            // change only once.
+            var diffX = Mathf.Clamp(x, axisRange.min, axisRange.max) - value.x;
+            var diffY = Mathf.Clamp(y, axisRange.min, axisRange.max) - value.y;
 
             // A change on either axis counts as a change for the whole value, so OnChanged fires
             // once per call and not once per axis.

@@ -22,7 +22,14 @@ namespace Lornelia.Input {
             Initialize();
         }
 
-        protected virtual void OnDisable() => allInputActions.Remove(name);
+        /// <summary>
+        /// Only the registered action removes its name, so disabling a duplicate keeps the first.
+        /// </summary>
+        protected virtual void OnDisable() {
+            if(Get<InputAction>(name) == this) {
+                allInputActions.Remove(name);
+            }
+        }
 
         /// <summary>
         /// Returns null both for an unknown name and for a name registered under a different action

@@ -212,10 +212,15 @@ namespace Lornelia.Input {
         }
 
         public void SetConfig(OculusInputConfig inputConfig) {
+            // A button that an axis mapping of the old config still holds is released before the
+            // per-mapping flags are reset, so it is not left pressed.
+            for (int i = 0; this.inputConfig != null && i < lastFrameAxisToButtonPressed.Length; i++) {
+                if (lastFrameAxisToButtonPressed[i]) {
+                    this.inputConfig.mapping[i].buttonInputAction.Release();
+                }
+            }
             this.inputConfig = inputConfig;
 
-            // The per-mapping flags are reset, so a button held by an axis mapping when the config
-            // changes is never released by this controller.
             this.lastFrameAxisToButtonPressed = new bool[inputConfig.mapping.Length];
         }
     }
