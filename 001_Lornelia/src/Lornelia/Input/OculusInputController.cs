@@ -91,7 +91,7 @@ namespace Lornelia.Input {
                         float input1D = OVRInput.Get(mapping.axis1D, activeController);
                         // Index i lines up with the array built in SetConfig; replacing the
                         // mapping array without calling SetConfig breaks this lookup.
-                        bool lastFrameAxis1DToButtonPressed = lastFrameAxisToButtonPressed[i];
+                        bool wasPressedLastFrame = lastFrameAxisToButtonPressed[i];
 
                         bool input1DIsPressingButton = false;
 
@@ -107,19 +107,17 @@ namespace Lornelia.Input {
 
                         // The stored flag keeps a held axis from calling Press every frame, which
                         // would keep raising the stacked-press count.
-                        if(input1DIsPressingButton && !lastFrameAxis1DToButtonPressed) {
+                        if(input1DIsPressingButton && !wasPressedLastFrame) {
                             lastFrameAxisToButtonPressed[i] = true;
                             buttonInputAction.Press();
-                        } else if(!input1DIsPressingButton && lastFrameAxis1DToButtonPressed) {
+                        } else if(!input1DIsPressingButton && wasPressedLastFrame) {
                             lastFrameAxisToButtonPressed[i] = false;
                             buttonInputAction.Release();
                         }
                         break;
                     case MappingType.Axis2DToButton:
                         Vector2 input2D = OVRInput.Get(mapping.axis2D, activeController);
-                        // The variable name says 1D but it holds the previous-frame flag for this
-                        // 2D mapping.
-                        lastFrameAxis1DToButtonPressed = lastFrameAxisToButtonPressed[i];
+                        wasPressedLastFrame = lastFrameAxisToButtonPressed[i];
 
                         bool input2DXIsPressingButton = false;
                         bool input2DYIsPressingButton = false;
@@ -144,10 +142,10 @@ namespace Lornelia.Input {
                             default: break;
                         }
 
-                        if(input2DXIsPressingButton && input2DYIsPressingButton && !lastFrameAxis1DToButtonPressed) {
+                        if(input2DXIsPressingButton && input2DYIsPressingButton && !wasPressedLastFrame) {
                             lastFrameAxisToButtonPressed[i] = true;
                             buttonInputAction.Press();
-                        } else if((!input2DXIsPressingButton || !input2DYIsPressingButton) && lastFrameAxis1DToButtonPressed) {
+                        } else if((!input2DXIsPressingButton || !input2DYIsPressingButton) && wasPressedLastFrame) {
                             lastFrameAxisToButtonPressed[i] = false;
                             buttonInputAction.Release();
                         }
