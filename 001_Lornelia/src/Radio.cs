@@ -28,7 +28,7 @@ public class Radio : MonoBehaviour, IGrabbable, IInteractable
 
     public Transform GrabPoint => null;
 
-    public bool CanInteract(IInteracter i) => true;
+    public bool CanInteract(IInteracter interacter) => true;
     public bool IsPlaying { get { return audioSource.isPlaying; } }
 
     private void Awake()

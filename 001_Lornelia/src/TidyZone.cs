@@ -74,6 +74,6 @@ public class TidyZone : MonoBehaviour
     /// <summary>
     /// The highlight is the renderer itself, so the zone shows only while highlighted.
     /// </summary>
-    public void SetHighlight(bool v) => renderer.enabled = v;
+    public void SetHighlight(bool highlighted) => renderer.enabled = highlighted;
 
 }

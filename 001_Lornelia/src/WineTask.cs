@@ -11,9 +11,9 @@ public class WineTask : PlayerTask
     /// </summary>
     private void Update()
     {
-        bool glassesWrecked = CheckGlasses();
+        bool glassesFilled = CheckGlasses();
         bool allTidy = CheckTidy();
-        this.IsComplete = glassesWrecked && allTidy;
+        this.IsComplete = glassesFilled && allTidy;
     }
 
     private bool CheckGlasses()
