@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Lornelia.Interaction
 {
-    public class SendOnGameCommandsCollisionStay : SendGameCommands
+    public class SendGameCommandsOnCollisionStay : SendGameCommands
     {
         [SerializeField]
         private LayerMask layers = default;
