@@ -38,11 +38,11 @@ public class TidyZone : MonoBehaviour
         }
     }
 
-    public static bool IsTidy(Tidyable tidyAble)
+    public static bool IsTidy(Tidyable tidyable)
     {
         for (int i = 0; i < zones.Count; i++)
         {
-            if (zones[i].Type == tidyAble.TargetZone && zones[i].Contains(tidyAble))
+            if (zones[i].Type == tidyable.TargetZone && zones[i].Contains(tidyable))
             {
                 return true;
             }
@@ -54,7 +54,7 @@ public class TidyZone : MonoBehaviour
     /// Only the object's pivot is tested against the renderer's world bounds. A Renderer on this
     /// GameObject is required.
     /// </summary>
-    private bool Contains(Tidyable tidyAble) => renderer.bounds.Contains(tidyAble.transform.position);
+    private bool Contains(Tidyable tidyable) => renderer.bounds.Contains(tidyable.transform.position);
 
     private void Awake()
     {
